@@ -1,0 +1,9 @@
+/// <summary>
+/// The light a junction SignalPost shows.
+/// </summary>
+public enum Signal
+{
+	Red,
+	Yellow,
+	Green
+}
