@@ -94,22 +94,11 @@ public static class Commands
 		return null;
 	}
 
-	static List<GameObject> Active(IEnumerable<GameObject> objects, List<GameObject> found)
-	{
-		foreach (GameObject go in objects)
-		{
-			if (!go.activeSelf) continue;
-			found.Add(go);
-			Active(Children(go), found);
-		}
-		return found;
-	}
-
 	// What a UI button wired to the method does: call it on every active script that has it.
 	static void Click(string method)
 	{
 		int calls = 0;
-		foreach (GameObject go in Active(new List<GameObject>(Engine.Roots), new List<GameObject>()))
+		foreach (GameObject go in Engine.SceneObjects())
 		{
 			foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 			{
