@@ -12,6 +12,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		PlayerPrefs.file = "PlayerPrefs.txt";
 		Engine.Start(args.Length > 0 ? args[0] : "MainMenu");
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)

@@ -37,8 +37,8 @@ public class BikeController : MonoBehaviour {
 			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, 70);
 		}
 		
-		if (transform.localEulerAngles.z > -70) {
-			if (transform.localEulerAngles.z < -110) 
+		if (transform.localEulerAngles.z > 250) {
+			if (transform.localEulerAngles.z < 290) 
 				transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -70);
 		}
 		

@@ -54,7 +54,7 @@ public class TruckAI1Position1 : MonoBehaviour {
 				if(!GetComponent<Animation>().IsPlaying("drive-loop")){
 					GetComponent<Animation>().CrossFade("drive-loop",0.8f);
 				}
-				if(accelerate < rand){
+				if(accelerate > rand){
 					accelerate -=0.3f;
 				}
 			}else if(state == 3){

@@ -67,9 +67,12 @@ public class WorldTests
 		Play.Run("3");
 		Assert.False(Bike.isCrashed);
 
-		// Leaning up to 110 degrees is held at 70; past that the bike has rolled over.
+		// Leaning 70 to 110 degrees either way is held at 70; past that the bike has rolled over.
 		Play.Run("set Player Transform localEulerAngles 0,0,100", "1");
 		Assert.Equal(70, Bike.transform.localEulerAngles.z, 3);
+		Assert.False(Bike.isCrashed);
+		Play.Run("set Player Transform localEulerAngles 0,0,-100", "1");
+		Assert.Equal(290, Bike.transform.localEulerAngles.z, 3);
 		Assert.False(Bike.isCrashed);
 		Play.Run("set Player Transform localEulerAngles 0,0,150", "1");
 		Assert.True(Bike.isCrashed);
@@ -159,12 +162,18 @@ public class WorldTests
 		Assert.Equal(5, truck.state);
 		Assert.InRange(truck.rand, 15, 19);
 		Assert.Equal("drive-loop", Clip("Truck2"));
-		Play.Run("trigger Truck2 ReduceSpeed", "1");
+		Play.Run("100", "trigger Truck2 ReduceSpeed", "1");
 		Assert.Equal(2, truck.state);
 		Assert.InRange(truck.rand, 10, 14);
 		float speed = truck.accelerate;
 		Play.Run("1");
 		Assert.Equal(speed - 0.3f, truck.accelerate, 3);
+
+		// A ReduceSpeed zone slows a truck to its target and no further; one under it keeps its speed.
+		TruckAI1Position1 truck1 = Play.Get<TruckAI1Position1>("Truck1");
+		Play.Run("trigger Truck1 ReduceSpeed", "150");
+		Assert.InRange(truck.accelerate, truck.rand - 0.3f, truck.rand);
+		Assert.Equal(8, truck1.accelerate);
 	}
 
 	[Fact]

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's static services: Time, Input, Screen, Debug (printed),
-// PlayerPrefs (kept in memory for the run), Application (levels through the example's build
-// list; URLs and quitting are printed) and Resources (assets built by the example).
+// PlayerPrefs (in memory, or kept in a file between runs), Application (levels through the
+// example's build list; URLs and quitting are printed) and Resources (assets built by the example).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -77,6 +78,21 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
+		/// <summary>The plain file that keeps them between runs ("key=value" lines); none, in memory only.</summary>
+		public static string file;
+
+		/// <summary>Starts from the file's values, or empty.</summary>
+		internal static void Load()
+		{
+			ints.Clear();
+			if (file == null || !File.Exists(file)) return;
+			foreach (string line in File.ReadAllLines(file))
+			{
+				string[] pair = line.Split('=');
+				ints[pair[0]] = int.Parse(pair[1]);
+			}
+		}
+
 		/// <summary>A key never set reads 0.</summary>
 		public static int GetInt(string key)
 		{
@@ -85,7 +101,14 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static void SetInt(string key, int value) { ints[key] = value; }
+		public static void SetInt(string key, int value)
+		{
+			ints[key] = value;
+			if (file == null) return;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, int> pair in ints) lines.Add(pair.Key + "=" + pair.Value);
+			File.WriteAllLines(file, lines);
+		}
 	}
 
 	public static class Application
