@@ -147,9 +147,10 @@ public static class Commands
 		return Convert.ChangeType(text, type, Invariant);
 	}
 
-	// The physics engine's part: each object gets the message with the other.
+	// The physics engine's part: each object gets the message with the other, after any Start not yet run.
 	static void Touch(string first, string second, bool trigger)
 	{
+		Engine.StartPending();
 		GameObject a = Find(first);
 		GameObject b = Find(second);
 		if (trigger)
