@@ -21,6 +21,11 @@ using UnityEngine;
             if (_PivotElevation != null)
             {
                 _AngleElevation = _PivotElevation.transform.localRotation.eulerAngles.x;
+                // Euler angles read 0 to 360, so a pivot tilted up (350) becomes -10 for the ±85 clamp.
+                if (_AngleElevation > 180.0f)
+                {
+                    _AngleElevation -= 360.0f;
+                }
             }
         }
        

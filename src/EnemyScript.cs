@@ -67,7 +67,7 @@ public class EnemyScript : MonoBehaviour {
 									GetComponent<AudioSource> ().enabled = false;
 							} else {
 									GetComponent<AudioSource> ().enabled = true;
-									GetComponent<AudioSource> ().PlayOneShot (fire);
+									if (isFiring) GetComponent<AudioSource> ().PlayOneShot (fire);
 							}
 
 							//only instatinate bullet and muzzles when isfiring is true

@@ -547,8 +547,12 @@ public class IntersectionManager : MonoBehaviour
         // Both groups turn in the same phase, so a single pass covers them with BOTH.
         if (turnIndices.indexA == turnIndices.indexB)
         {
-           ResolveSignalSequenceConflictsForGroup(
+           ConflictInfo expandBoth = ResolveSignalSequenceConflictsForGroup(
                 ts, cs, cycleIndex, SignalGroup.BOTH, turnIndices.indexA, turnIndices.timeOffsetA);
+            if (expandBoth != null)
+            {
+                expandBoth._PhaseToExpand._Time += expandBoth._ConflictTime;
+            }
         }
         else
         {

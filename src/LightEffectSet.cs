@@ -69,7 +69,7 @@ public class LightEffectSet : MonoBehaviour
         LightEffect result = null;
         foreach (LightEffect effect in _LightEffects)
         {
-            if (effect._SignalType == signal)
+            if (effect != null && effect._SignalType == signal)
             {
                 result = effect;
                 break;
@@ -82,7 +82,7 @@ public class LightEffectSet : MonoBehaviour
     {
         foreach (LightEffect effect in _LightEffects)
         {
-            effect.SetOn(false);
+            if (effect != null) effect.SetOn(false);
         }
     }
 
@@ -90,7 +90,7 @@ public class LightEffectSet : MonoBehaviour
     {
         foreach (LightEffect effect in _LightEffects)
         {
-            if (effect._SignalType == signal)
+            if (effect != null && effect._SignalType == signal)
             {
                 effect.SetOn(onState);
             }
@@ -102,7 +102,7 @@ public class LightEffectSet : MonoBehaviour
         bool result = false;
         foreach (LightEffect effect in _LightEffects)
         {
-            if (SignalUtils.IsTurn(effect._SignalType))
+            if (effect != null && SignalUtils.IsTurn(effect._SignalType))
             {
                 result = true;
                 break;
@@ -120,6 +120,7 @@ public class LightEffectSet : MonoBehaviour
             Color matEffects = _EmissiveLightMaterial.GetColor(LightEffect.NAME_MASK_SCALARS);
             foreach (LightEffect effect in _LightEffects)
             {
+                if (effect == null) continue;
                 effect.UpdateLight();
 
                 // IsOn also requires power above zero, so an effect with no power writes 0.
@@ -155,7 +156,7 @@ public class LightEffectSet : MonoBehaviour
     {
         foreach (LightEffect effect in _LightEffects)
         {
-            effect.SetPowerLevel(powerLevel);
+            if (effect != null) effect.SetPowerLevel(powerLevel);
         }
     }
 }

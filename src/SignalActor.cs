@@ -54,7 +54,7 @@ public class SignalActor : LightFixture
         {
             bool showPrimaryCaution = _CurrentSignalPrimary == SignalType.CAUTION;
             bool showSecondaryCaution = _CurrentSignalSecondary == SignalType.TURN_CAUTION;
-            bool isFlashing = _CautionFlashSecondaryOnly ? showSecondaryCaution : showPrimaryCaution;
+            bool isFlashing = showSecondaryCaution || (!_CautionFlashSecondaryOnly && showPrimaryCaution);
 
             if (isFlashing)
             {
@@ -101,9 +101,9 @@ public class SignalActor : LightFixture
             }
 
             SetSignalOnExclusively(_InitialSignal);
-            // TURN_STOP is the state SetSignalOnExclusively already resets to, so it is not turned
-            // on again.
-            if (_InitialSignalSecondary != SignalType.TURN_STOP)
+            // SetSignalOnExclusively switched the secondary set off, so its signal, TURN_STOP too,
+            // is turned on again.
+            if (_InitialSignalSecondary != SignalType.NONE)
             {
                 SetSignalOn(_InitialSignalSecondary, true);
             }

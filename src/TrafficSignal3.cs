@@ -92,10 +92,13 @@ public class TrafficSignal3 : MonoBehaviour {
 		if (timer >= 25)
 		{
 			// This must come after the loop, which sets the pair green again every frame; from 25
-			// s on this overrides it to yellow.
-			AllSignalPost[currentSignal].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+			// s on this overrides it to yellow, unless every light is held red.
+			if (!is_character_moving)
+			{
+				AllSignalPost[currentSignal].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
 
-            AllSignalPost[currentSignal+3].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+				AllSignalPost[currentSignal+3].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+			}
 
             //Standard 5 sec timer. When it reaches 30 sec, each signal light
             //operates with its standard 5 sec timer

@@ -85,10 +85,14 @@ public class TrafficSignal4 : MonoBehaviour {
 		
 		if (timer >= 25)
 		{
-			// Must follow the loop, which sets the pair green again every frame.
-			AllSignalPost[currentSignal].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+			// Must follow the loop, which sets the pair green again every frame; skipped while every
+			// light is held red.
+			if (!is_character_moving)
+			{
+				AllSignalPost[currentSignal].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
 
-            AllSignalPost[currentSignal + 4].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+				AllSignalPost[currentSignal + 4].GetComponent<SignalPost>().SignalLight = Signal.Yellow; //MAIN SignalLight DISABLER
+			}
 
 
             //Standard 5 sec timer. When it reaches 30 sec, each signal light

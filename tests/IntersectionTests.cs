@@ -42,6 +42,7 @@ public class IntersectionTests
 		Assert.Equal("STOP", Lit("CrosswalkNW"));
 		Assert.Equal("STOP", Lit("TrafficLightNorth"));
 		Assert.Equal("STOP", Lit("TrafficLightEast"));
+		Assert.Equal(1, Intensity("TrafficLightEast", SignalType.TURN_STOP));
 		At(4);
 		Assert.Equal("GO", Lit("TrafficLightNorth"));
 		Assert.Equal("GO", Lit("TrafficLightSouth"));
@@ -103,6 +104,9 @@ public class IntersectionTests
 		shared._SignalTimes = new float[] { 1, 1 };
 		shared.Initialize();
 		Assert.All(Enumerable.Range(0, 2), i => Assert.Equal(SignalGroup.BOTH, shared.GetPhase(i)._Groups));
+		// A GO both groups show counts for either group alone.
+		shared.GetPhase(0)._SignalPrimary_A = shared.GetPhase(0)._SignalPrimary_B = SignalType.GO;
+		Assert.Equal(1, shared.GetTotalTimeForGroup(SignalGroup.GROUP_A, false, true));
 	}
 
 	[Fact]
@@ -161,6 +165,14 @@ public class IntersectionTests
 		Assert.Equal(13, crosswalk.GetPhase(0)._Time);
 		Assert.Equal(5, crosswalk.GetPhase(1)._Time);
 		Assert.Equal(15, Play.Get<SignalSequence>("TrafficSequence").GetPhase(0)._Time);
+
+		// The same when both groups turn in that phase.
+		Play.Start("Intersection");
+		SignalSequence turns = Play.Get<SignalSequence>("TrafficSequence");
+		turns._ABSharedIndex = 2;
+		turns._Signals_Secondary_B = turns._Signals_Secondary_A;
+		At(1);
+		Assert.Equal(18, Play.Get<CycleManager>("NorthTrafficCycle")._Sequence.GetPhase(0)._Time);
 	}
 
 	[Fact]
@@ -270,5 +282,10 @@ public class IntersectionTests
 		Assert.Equal(85, Commands.Find("Camera/Pivot").transform.localEulerAngles.x, 1);
 		Play.Run("mouse 640 460", "1000");
 		Assert.Equal(275, Commands.Find("Camera/Pivot").transform.localEulerAngles.x, 1);
+
+		// A pivot tilted up at the start keeps its pitch on the first turn.
+		Play.Start("Intersection");
+		Play.Run("set Camera/Pivot Transform localEulerAngles 350,0,0", "axis Fire1 1", "mouse 640 360", "1");
+		Assert.Equal(350, Commands.Find("Camera/Pivot").transform.localEulerAngles.x, 1);
 	}
 }

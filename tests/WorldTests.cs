@@ -234,5 +234,9 @@ public class WorldTests
 		Assert.Equal("Green,Red,Red,Red,Green,Red,Red,Red", Junction("Junction4", 8));
 		Play.Run("set Junction3 TrafficSignal3 is_character_moving 0", "1");
 		Assert.Equal("Green,Red,Red,Green,Red,Red", Junction("Junction3", 6));
+		// Still all red in a pair's last five seconds, at either junction.
+		Play.Run("set Junction3 TrafficSignal3 is_character_moving 1", "set Junction4 TrafficSignal4 is_character_moving 1", "1300");
+		Assert.Equal("Red,Red,Red,Red,Red,Red", Junction("Junction3", 6));
+		Assert.Equal("Red,Red,Red,Red,Red,Red,Red,Red", Junction("Junction4", 8));
 	}
 }
