@@ -46,10 +46,10 @@ public class SignalPhase
 
     public bool HasSignalForGroup(SignalType signal, SignalGroup group)
     {
-        SignalGroup group2 = GetGroupForSignal(signal);
+        SignalGroup signalGroup = GetGroupForSignal(signal);
         // Asking for BOTH matches any group that shows the signal, and a signal both groups show
         // counts for either.
-        return group2 == group || group2 != SignalGroup.NONE && (group == SignalGroup.BOTH || group2 == SignalGroup.BOTH);
+        return signalGroup == group || signalGroup != SignalGroup.NONE && (group == SignalGroup.BOTH || signalGroup == SignalGroup.BOTH);
     }
 
     /// <summary>

@@ -110,9 +110,9 @@ public class TruckAI1Position1 : MonoBehaviour {
 		float forwardAmount =  Vector3.Dot(forward.normalized,transform.forward) ;
 
 		// Adds between -1 and 1 depending on how well the truck faces the waypoint.
-		float aaa = accelerate + forwardAmount;
+		float speed = accelerate + forwardAmount;
 
-		transform.Translate(0,0 , Time.deltaTime*aaa);
+		transform.Translate(0,0 , Time.deltaTime*speed);
 
 	}
 

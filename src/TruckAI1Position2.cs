@@ -109,9 +109,9 @@ public class TruckAI1Position2 : MonoBehaviour {
 
 		// The facing term adds between -1 and 1, so the truck is faster when aimed at the
 		// waypoint.
-		float aaa = accelerate + forwardAmount;
+		float speed = accelerate + forwardAmount;
 
-		transform.Translate(0, 0, Time.deltaTime*aaa);
+		transform.Translate(0, 0, Time.deltaTime*speed);
 
 	}
 	
