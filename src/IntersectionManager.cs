@@ -710,19 +710,17 @@ public class IntersectionManager : MonoBehaviour
         SignalPhase cautionPhase = crosswalkSigs.GetPhaseWithSignal(SignalType.CAUTION);
         if (cautionPhase != null)
         {
-            // This writes the field, not the parameter. Both currently carry the same value.
-            cautionPhase._Time = _CrosswalkWarnTime;
+            cautionPhase._Time = crosswalkWarnTime;
         }
     }
 
     private void ScaleCrosswalkTime(SignalSequence trafficSigs, SignalSequence crosswalkSigs, SignalGroup group)
     {
-        // These flags are true only for BOTH. Whether they act as per-group switches depends on
-        // GetTotalTimeForGroup.
-        bool typeA = group == SignalGroup.BOTH;
-        bool typeB = group == SignalGroup.BOTH;
+        // Only for BOTH are turn phases and phases without GO left out of the safe time.
+        bool omitTurnSignalTime = group == SignalGroup.BOTH;
+        bool goSignalOnly = group == SignalGroup.BOTH;
 
-        float safeTime = trafficSigs.GetTotalTimeForGroup(group, typeA, typeB);
+        float safeTime = trafficSigs.GetTotalTimeForGroup(group, omitTurnSignalTime, goSignalOnly);
         bool badWarnTime = safeTime < _CrosswalkWarnTime;
         if (badWarnTime) 
         {
