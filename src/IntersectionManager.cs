@@ -32,9 +32,9 @@ public class IntersectionManager : MonoBehaviour
     public float _CrosswalkWarnTime = 5;
     // For a group A sequence:
     // [..] => [..] => [*] => [..] => [..] => [ ]
-    //                 Γт▓ -> conflict
+    //                 ⬆ -> conflict
     // [..] => [..] => [ ] => [..] => [..] => [*]
-    //                                        Γ¼ç -> conflict
+    //                                        ⬇ -> conflict
     //
     // ... could be resolved to either (by modifying traffic light seq):
     //
@@ -600,12 +600,12 @@ public class IntersectionManager : MonoBehaviour
             //
             // For example, in crosswalk sequence group AB
             //    [ ] => [ ] => [*] => [ ] ...
-            //                 Γт▓ -> trafficTurnPhaseOffset
-            //                 Γт▓ -> crossBeginTime
+            //                 ⬆ -> trafficTurnPhaseOffset
+            //                 ⬆ -> crossBeginTime
             //
             // In traffic sequence group A
             //     [ ] => [ ] => [ ] => [ ] => [ ]
-            //                 Γ¼ç conflict
+            //                 ⬇ conflict
             //                 
             // We are opting to delay the crosswalk cycle until later
             //     
