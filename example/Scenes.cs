@@ -107,8 +107,6 @@ public static class Scenes
 		{
 			New(sound, player).AddComponent<AudioSource>();
 		}
-		functions.engineSound = GameObject.Find("engineSound");
-		functions.skidSound = GameObject.Find("skidSound");
 
 		At(New("Finish", null, "LevelCol"), 0, 0, 600).AddComponent<Collider>();
 		At(New("Barrier", null, "RoadProps"), 4, 0, 40).AddComponent<Collider>();
