@@ -158,8 +158,8 @@ public class CycleManager : MonoBehaviour
 	
 	private void UpdateSignals()
 	{
-		SignalType primaryA = SignalType.STOP;
-		SignalType secondaryA = SignalType.TURN_STOP;
+		SignalType primarySignal = SignalType.STOP;
+		SignalType secondarySignal = SignalType.TURN_STOP;
 		
 		SignalPhase phase = null;
 		
@@ -175,19 +175,19 @@ public class CycleManager : MonoBehaviour
 				// With BOTH, every actor takes the A signals.
 				if ( (signalActor._Group == SignalGroup.GROUP_A) || (phase._Groups == SignalGroup.BOTH) )
 				{
-					primaryA = phase._SignalPrimary_A;
-					secondaryA = phase._SignalSecondary_A;
+					primarySignal = phase._SignalPrimary_A;
+					secondarySignal = phase._SignalSecondary_A;
 				}
 				else
 				{
-					primaryA = phase._SignalPrimary_B;
-					secondaryA = phase._SignalSecondary_B;
+					primarySignal = phase._SignalPrimary_B;
+					secondarySignal = phase._SignalSecondary_B;
 				}
 			}
 	
 			// The primary signal is set exclusively first, then the secondary is added on top.
-			signalActor.SetSignalOnExclusively(primaryA);
-			signalActor.SetSignalOn(secondaryA, true);
+			signalActor.SetSignalOnExclusively(primarySignal);
+			signalActor.SetSignalOn(secondarySignal, true);
 		}
 	}
 
